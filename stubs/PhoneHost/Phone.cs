@@ -71,7 +71,7 @@ namespace PhoneHost
         public string Screen()
         {
             var screen = new StringBuilder();
-            Show((FrameworkElement)((Microsoft.Phone.Controls.PhoneApplicationFrame)App.RootVisual).Content, screen);
+            Show((FrameworkElement)((PhoneApplicationFrame)App.RootVisual).Content, screen);
             return screen.ToString();
         }
 
@@ -116,9 +116,9 @@ namespace PhoneHost
             }
             if (element is ListBox list && list.ItemsSource != null)
             {
+                var bindings = list.ItemTemplate.Xaml.Descendants().Select(e => (string)e.Attribute("Text")).Where(text => text != null && text.StartsWith("{Binding ")).ToList();
                 foreach (object item in list.ItemsSource)
                 {
-                    var bindings = list.ItemTemplate.Xaml.Descendants().Select(e => (string)e.Attribute("Text")).Where(text => text != null && text.StartsWith("{Binding "));
                     screen.AppendLine(list.Name + ": " + string.Join(" ", bindings.Select(text => item.GetType().GetProperty(text.Substring(9).TrimEnd('}')).GetValue(item))));
                 }
             }
