@@ -186,7 +186,7 @@ namespace PrivateDiary
             {
                 diaries[flag.IndexOf(dateStr)].Title = title;
             }
-            else {
+            else if (dateStr.StartsWith(currentYear + "-" + currentMonth + "-")) {
                 
                 diaries.Add(new Diary(title,dateStr,content));
                 flag.Add(dateStr);

@@ -24,12 +24,14 @@ namespace PrivateDiary
             MessageBoxResult result = MessageBox.Show("确定要删除吗？", "警告", MessageBoxButton.OKCancel);
             if(result == MessageBoxResult.OK){
                 string path = Operation.diaries[Operation.selectedIndex].Time;
-                IsolatedStorageFile iso = IsolatedStorageFile.GetUserStoreForApplication();
-                if (iso.DirectoryExists("PrivateDiary"))
+                using (IsolatedStorageFile iso = IsolatedStorageFile.GetUserStoreForApplication())
                 {
-                    iso.DeleteFile("PrivateDiary\\" + path);
-                    IsolatedStorageSettings.ApplicationSettings.Remove(path);
-                    IsolatedStorageSettings.ApplicationSettings.Save();
+                    if (iso.DirectoryExists("PrivateDiary"))
+                    {
+                        iso.DeleteFile("PrivateDiary\\" + path);
+                        IsolatedStorageSettings.ApplicationSettings.Remove(path);
+                        IsolatedStorageSettings.ApplicationSettings.Save();
+                    }
                 }
                 
                 Operation.diaries.RemoveAt(Operation.selectedIndex);
