@@ -24,10 +24,10 @@ namespace PrivateDiary
         public Operation()
         {
             InitializeComponent();
-            BackKeyPress += new EventHandler<System.ComponentModel.CancelEventArgs>(MainPage_BackKeyPress);
+            BackKeyPress += new EventHandler<System.ComponentModel.CancelEventArgs>(Operation_BackKeyPress);
         }
 
-        private void MainPage_BackKeyPress(object sender, System.ComponentModel.CancelEventArgs e)
+        private void Operation_BackKeyPress(object sender, System.ComponentModel.CancelEventArgs e)
         {
                 if (MessageBox.Show("确定要退出吗？", "提示", MessageBoxButton.OKCancel) == MessageBoxResult.Cancel)
                     e.Cancel = true;
