@@ -15,7 +15,7 @@ namespace PrivateDiary
     {
         
         public static ObservableCollection<Diary> diaries = new ObservableCollection<Diary>();
-        private List<string> flag = new List<string>();
+        private List<string> diaryDates = new List<string>();
         public static int selectedIndex=0;
         public static string type;
         private string currentMonth = "";
@@ -182,14 +182,14 @@ namespace PrivateDiary
             IsolatedStorageSettings.ApplicationSettings.Save();
 
             //增加到diaries中
-            if (flag.Contains(dateStr))
+            if (diaryDates.Contains(dateStr))
             {
-                diaries[flag.IndexOf(dateStr)].Title = title;
+                diaries[diaryDates.IndexOf(dateStr)].Title = title;
             }
             else if (dateStr.StartsWith(currentYear + "-" + currentMonth + "-")) {
                 
                 diaries.Add(new Diary(title,dateStr,content));
-                flag.Add(dateStr);
+                diaryDates.Add(dateStr);
 
             }
             saveOKTextBlock.Visibility = System.Windows.Visibility.Visible;
@@ -198,7 +198,7 @@ namespace PrivateDiary
 
         private void loadDiary(string year, string month)
         {
-            flag.Clear();
+            diaryDates.Clear();
             diaries.Clear();
             for (int i = 31; i > 0; i--)
             {
@@ -215,11 +215,11 @@ namespace PrivateDiary
                 Diary d;
                 string index = year + "-" + month + "-" + day;
 
-                if (!flag.Contains(index) && IsolatedStorageSettings.ApplicationSettings.Contains(index))
+                if (!diaryDates.Contains(index) && IsolatedStorageSettings.ApplicationSettings.Contains(index))
                 {
                     d = new Diary(IsolatedStorageSettings.ApplicationSettings[index].ToString(), index,null);
                     diaries.Add(d);
-                    flag.Add(index);
+                    diaryDates.Add(index);
 
 
                 }
