@@ -44,7 +44,7 @@ namespace PrivateDiary
         private void UpdateHistory()
         {
                 foreach (JournalEntry je in RootFrame.BackStack.Reverse()){
-                    if ((je.Source).ToString().Equals("/MainPage.xaml"))
+                    if (je.Source.ToString().Equals("/MainPage.xaml"))
                     {
                         RootFrame.RemoveBackEntry();
                     }
