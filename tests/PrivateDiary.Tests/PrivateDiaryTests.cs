@@ -8,12 +8,12 @@ using Xunit;
 namespace PrivateDiary.Tests
 {
     // Each test plays a user on the phone, from an empty isolated store; message boxes print to `messages`.
-    public class JobTests
+    public class PrivateDiaryTests
     {
         static readonly string Today = DateTime.Now.ToString("yyyy-MM-dd");
         readonly StringWriter messages = new StringWriter();
 
-        public JobTests()
+        public PrivateDiaryTests()
         {
             IsolatedStorageFile.GetUserStoreForApplication().Remove();
             Console.SetOut(messages);
